@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BestScoreClass {
+    public string PlayerName;
+    public int PlayerScore;
+}
