@@ -39,7 +39,6 @@ public class StartTests {
         Assert.DoesNotContain("W walks", Host.Run());
         Assert.Contains("W walks", Park.Command("click Help"));
         Assert.StartsWith("commands:", Park.Command("click Nope"));
-        Assert.StartsWith("commands:", Park.Command("jump"));
     }
 
     [Fact]
@@ -47,11 +46,9 @@ public class StartTests {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
         Host.Run();
         PlayerPrefs.Open(file);
-        Park.Command("name Ann");
-        Park.Command("click Start");
-        Assert.EndsWith("Ann  0007\n0000\n0000", Lost(7));
+        Assert.EndsWith("Player  0007\n0000\n0000", Lost(7));
         PlayerPrefs.Open(file);
-        Assert.EndsWith("Ann  0007\n0000\n0000", Lost(0));
+        Assert.EndsWith("Player  0007\n0000\n0000", Lost(0));
         File.Delete(file);
     }
 

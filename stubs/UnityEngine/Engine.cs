@@ -42,10 +42,8 @@ public static class Engine {
         foreach (var d in destroys.Where(d => Time.time >= d.at).ToList())
         {
             destroys.Remove(d);
-            var gone = Tree(d.go).ToHashSet();
             d.go.transform.parent = null;
-            scene.RemoveAll(gone.Contains);
-            routines.RemoveAll(r => gone.Contains(r.owner.gameObject));
+            scene.RemoveAll(Tree(d.go).ToHashSet().Contains);
         }
         Time.frameCount++;
     }
@@ -94,7 +92,7 @@ public static class Engine {
                 Send(b.gameObject, "OnCollisionEnter", new Collision(a.gameObject));
             }
         }
-        foreach (var (a, b) in touching.Except(now).Where(p => (p.Item1.isTrigger || p.Item2.isTrigger) && colliders.Contains(p.Item1) && colliders.Contains(p.Item2)))
+        foreach (var (a, b) in touching.Except(now).Where(p => (p.Item1.isTrigger || p.Item2.isTrigger)))
         {
             Send(a.gameObject, "OnTriggerExit", b);
             Send(b.gameObject, "OnTriggerExit", a);
@@ -124,7 +122,7 @@ public static class Engine {
     }
 
     static GameObject Clone(GameObject original, Dictionary<Object, Object> copies) {
-        var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer, activeSelf = original.activeSelf };
+        var copy = new GameObject(original.name) { tag = original.tag, layer = original.layer };
         copy.transform.localPosition = original.transform.localPosition;
         copy.transform.localRotation = original.transform.localRotation;
         copies[original] = copy;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine.SceneManagement;
 
 public struct Scene {
-    public string name { get; internal set; }
+    public string name;
 }
 
 public static class SceneManager {
