@@ -59,7 +59,7 @@ public class StartTests {
         {
             Lost(score);
         }
-        Assert.EndsWith("Bo  0009\nBo  0007\nBo  0003", Lost(2));
+        Assert.EndsWith("Bo  0009\nBo  0007\nBo  0005", Lost(2));
     }
 
     [Fact]

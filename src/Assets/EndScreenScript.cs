@@ -31,6 +31,8 @@ public class EndScreenScript : MonoBehaviour {
         {
             if (LastScore > BestScoreList.BestScoresClass[i].PlayerScore)
             {
+                System.Array.Copy(BestScoreList.BestScoresClass, i, BestScoreList.BestScoresClass, i + 1, BestScoreList.BestScoresClass.Length - i - 1);
+                BestScoreList.BestScoresClass[i] = new BestScoreClass();
                 BestScoreList.BestScoresClass[i].PlayerName = PlayerPrefs.GetString("name", "Player");
                 BestScoreList.BestScoresClass[i].PlayerScore = LastScore;
                 break;
