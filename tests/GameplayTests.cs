@@ -50,10 +50,6 @@ public class GameplayTests {
         player.speed = 0.5f;
         Park.Command("wait 1");
         Assert.Equal(2, player.speed);
-        player.canMove = false;
-        player.speed = 0;
-        Park.Command("wait 1");
-        Assert.Equal(0, player.speed);
     }
 
     [Fact]
@@ -96,6 +92,9 @@ public class GameplayTests {
         Player.position = new Vector3(8, 0, 5);
         Guard.rotation = Quaternion.LookRotation(Player.position - Guard.position);
         Assert.Contains("speed 4 rotationSpeed 160", Park.Command("wait 60"));
+        var player = Player.GetComponent<PlayerControler>();
+        (player.speed, player.rotationSpeed, player.canMove) = (0, 10, false);
+        Assert.Contains("speed 0 rotationSpeed 10", Park.Command("wait 160"));
     }
 
     [Fact]

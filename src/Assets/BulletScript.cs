@@ -4,8 +4,14 @@ public class BulletScript : MonoBehaviour {
     void OnCollisionEnter(Collision col) {
         if (col.gameObject.CompareTag("Player"))
         {
-            col.gameObject.GetComponent<PlayerControler>().speed--;
-            col.gameObject.GetComponent<PlayerControler>().rotationSpeed -= 20;
+            if (col.gameObject.GetComponent<PlayerControler>().speed > 0)
+            {
+                col.gameObject.GetComponent<PlayerControler>().speed--;
+            }
+            if (col.gameObject.GetComponent<PlayerControler>().rotationSpeed > 20)
+            {
+                col.gameObject.GetComponent<PlayerControler>().rotationSpeed -= 20;
+            }
         }
     }
 }
