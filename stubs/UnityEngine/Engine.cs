@@ -92,7 +92,7 @@ public static class Engine {
                 Send(b.gameObject, "OnCollisionEnter", new Collision(a.gameObject));
             }
         }
-        foreach (var (a, b) in touching.Except(now).Where(p => (p.Item1.isTrigger || p.Item2.isTrigger)))
+        foreach (var (a, b) in touching.Except(now).Where(p => p.Item1.isTrigger || p.Item2.isTrigger))
         {
             Send(a.gameObject, "OnTriggerExit", b);
             Send(b.gameObject, "OnTriggerExit", a);
