@@ -36,13 +36,11 @@ public class WorldGenerator : MonoBehaviour {
 
     //Generate Grass.
     public void GeneratePark() {
-        int count = 0;
         for (int i = 0; i < tilesX; i++)
         {
             for (int p = 0; p < tilesY; p++)
             {
                 usedModules.Add(Instantiate(grassModules[UnityEngine.Random.Range(0, grassModules.Length)], new Vector3(1.6f * i, 0, 1.6f * p), Quaternion.identity, transform));
-                count++;
             }
         }
         GenerateSideWalk();
