@@ -46,7 +46,7 @@ public class WorldGenerator : MonoBehaviour {
         GenerateSideWalk();
     }
 
-    //Nextt generate SideWalks.
+    //Next generate SideWalks.
     void GenerateSideWalk() {
         for (int i = 0; i <= tilesY; i++)
         {
